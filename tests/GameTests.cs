@@ -214,4 +214,53 @@ public class GameTests
         Assert.Empty(CakeManager.instance.cakeList);
         Assert.Equal(button == "AgainButton", Hook.cake != null);
     }
+
+    static GameObject StackCamera => GameObject.Find("Main Camera");
+
+    [Theory]
+    [InlineData(1, true)]
+    [InlineData(0, false)]
+    public void GoToStackGame_LoadsSceneOneWhoseCameraPlaysItsSoundsWhenSoundIsOn(int isPlaySound, bool plays)
+    {
+        PlayerPrefs.SetInt("IsPlaySound", isPlaySound);
+        Program.Run("send MenuPanel GoToStackGameButton");
+        Engine.Frame();
+        Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+        Assert.Equal(new[] { false, plays }, StackCamera.GetComponent<Camera>().GetComponents<AudioSource>().Select(s => s.isPlaying));
+    }
+
+    [Fact]
+    public void StackCamera_FollowsPlayerThenWidensInGameOverAndReturnsToMenu()
+    {
+        Program.Run("send MenuPanel GoToStackGameButton");
+        Engine.Frame();
+        GameObject.Find("Player").transform.position = new Vector3(0, 3, 0);
+        Wait(3);
+        Assert.Equal(7.5f, StackCamera.transform.position.y, 2);
+        ScoreManager.Instance.stepNumber = 20;
+        GameStatusManager.Instance.gameState = GameStatusManager.GameState.GAMEOVER;
+        var camera = StackCamera.GetComponent<Camera>();
+        Wait(0.52f);
+        Assert.Equal(10.2f, camera.orthographicSize, 3);
+        Wait(0.02f);
+        Assert.Equal(10.4f, camera.orthographicSize, 3);
+        Wait(1.48f);
+        Assert.Equal(10.4f, camera.orthographicSize, 3);
+        Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+        Wait(0.02f);
+        Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+        Assert.True(Open("MenuPanel"));
+    }
+
+    [Fact]
+    public void PerfectSprite_FadesFromOpaqueUntilClear()
+    {
+        Program.Run("send MenuPanel GoToStackGameButton");
+        var sprite = GameObject.Find("Perfect").GetComponent<SpriteRenderer>();
+        Wait(0.5f);
+        Assert.Equal(0.5f, sprite.color.a, 3);
+        Wait(1);
+        Assert.InRange(sprite.color.a, -0.02f, 0f);
+        Assert.Contains("perfect alpha", Program.Screen());
+    }
 }

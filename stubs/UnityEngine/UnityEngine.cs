@@ -236,7 +236,7 @@ namespace UnityEngine
             var m = b.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             if (m == null) return false;
             try { m.Invoke(b, m.GetParameters().Select((p, i) => i == 0 && value != null ? value : p.HasDefaultValue ? p.DefaultValue : null).ToArray()); }
-            catch (TargetInvocationException e) { Print(e.InnerException); }
+            catch (Exception e) { Print(e is TargetInvocationException ? e.InnerException : e); }
             return true;
         }
 
