@@ -263,4 +263,36 @@ public class GameTests
         Assert.InRange(sprite.color.a, -0.02f, 0f);
         Assert.Contains("perfect alpha", Program.Screen());
     }
+
+    [Fact]
+    public void SdkManagerAdAndBackCallsReachActivityUnderTheirJavaNames()
+    {
+        foreach (var name in new[] { "ShowBanner", "ShowInsert", "ShowNative", "ShowNativeHall", "ShowVideoStatic", "CloseBanner", "OnPressBack" })
+            Program.Run("send SDK_Manager " + name);
+        Assert.Equal(new[] { "showBannerStatic()", "showInsertStatic()", "showNativeStatic()", "showNativeHallStatic()",
+            "showVideoStatic()", "closeBannerStatic()", "onPressBack()" }, Calls);
+    }
+
+    [Fact]
+    public void SdkManagerLoginFlagEventAndPaymentReachActivityWithTheirArguments()
+    {
+        Program.Run("send SDK_Manager Login");
+        Program.Run("send SDK_Manager GetModuleFlag");
+        Program.Run("send SDK_Manager SendEvent level_up");
+        SDK_Manager.instance.PayPlatform("order1", "cake", "p", 600, 1);
+        Assert.Equal(new[] { "login()", "getModuleFlag()", "sendEvent(level_up)", "payPlatform(order1, cake, p, 600, 1)" }, Calls);
+    }
+
+    [Theory]
+    [InlineData("0", "free")]
+    [InlineData("1", "video")]
+    public void AndroidSwitchesSetRevivalSpriteAndAdFlag(string isOrNot, string sprite)
+    {
+        Program.Run("send SDK_Manager IsShowADButton " + isOrNot);
+        Assert.Equal(isOrNot, KeyWord.instance.isShowOrNot);
+        Program.Run("send SDK_Manager IsADButton " + isOrNot);
+        Lose();
+        Until(() => Open("RevivalPanel"));
+        Assert.StartsWith("RevivalPanel: RevivalButton " + sprite + ",", Text("RevivalPanel"));
+    }
 }

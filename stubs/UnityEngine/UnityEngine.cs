@@ -234,8 +234,8 @@ namespace UnityEngine
         internal static bool Send(MonoBehaviour b, string method, object value = null)
         {
             var m = b.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (m == null) return false;
-            try { m.Invoke(b, m.GetParameters().Select((p, i) => i == 0 && value != null ? value : p.HasDefaultValue ? p.DefaultValue : null).ToArray()); }
+            if (m == null || m.GetParameters().Length > 1) return false;
+            try { m.Invoke(b, m.GetParameters().Select(p => value ?? p.DefaultValue).ToArray()); }
             catch (Exception e) { Print(e is TargetInvocationException ? e.InnerException : e); }
             return true;
         }

@@ -67,13 +67,15 @@ public class SDK_Manager : MonoBehaviour
     }
 
     //事件统计上传
-    public void SendEvent()
+    public void SendEvent(string eventMsg)
     {
+        sdk.sendEvent(eventMsg);
     }
 
     //支付请求
-    public void PayPlatform()
+    public void PayPlatform(string orderID, string pName, string param, int money, int flag)
     {
+        sdk.payPlatform(orderID, pName, param, money, flag);
     }
 
     //玩家登录

@@ -82,13 +82,13 @@ public class SdkForAndroid : SdkBase
     //事件统计
 	public override void sendEvent(string eventMsg){
 		Debug.Log("norroro SdkForAndroid sendEvent()");
-        Call("sendEvent");
+        Call("sendEvent", eventMsg);
     }
 
     //发起支付
 	public override void payPlatform (string orderID, string pName, string param, int money, int flag){
 		Debug.Log("norroro SdkForAndroid payPlatform()");
-        Call("payPlatform");
+        Call("payPlatform", orderID, pName, param, money, flag);
     }
     //玩家登录
 	public override void login(){
