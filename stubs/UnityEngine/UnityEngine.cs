@@ -395,14 +395,16 @@ namespace UnityEngine
         const float gravity = 9.81f, touch = 0.01f;
         internal static void Step()
         {
-            var boxes = GameObject.all.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<BoxCollider>()).Where(c => c != null).ToList();
-            foreach (var body in boxes.Select(c => c.GetComponent<Rigidbody>()).Where(r => r != null && !r.isKinematic && r.useGravity).ToList())
+            // each box with its half extent, which turns and scales with the object but does not move with it
+            var boxes = GameObject.all.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<BoxCollider>()).Where(c => c != null)
+                .Select(c => (box: c, half: c.Half())).ToList();
+            foreach (var (box, extent) in boxes.Where(b => b.box.GetComponent<Rigidbody>() is Rigidbody r && !r.isKinematic && r.useGravity).ToList())
             {
-                var box = body.GetComponent<BoxCollider>();
+                var body = box.GetComponent<Rigidbody>();
                 var p = body.transform.position;
-                float half = box.Half().y, bottom = p.y - half;
-                var tops = boxes.Where(c => c != box && Math.Abs(c.transform.position.x - p.x) <= c.Half().x)
-                    .Select(c => (box: c, top: c.transform.position.y + c.Half().y)).ToList();
+                float half = extent.y, bottom = p.y - half;
+                var tops = boxes.Where(c => c.box != box && Math.Abs(c.box.transform.position.x - p.x) <= c.half.x)
+                    .Select(c => (c.box, top: c.box.transform.position.y + c.half.y)).ToList();
                 if (tops.Any(t => Math.Abs(t.top - bottom) < touch)) { body.velocity.y = 0; continue; }
                 body.velocity.y -= gravity * Engine.frameTime;
                 float next = bottom + body.velocity.y * Engine.frameTime;
