@@ -47,7 +47,7 @@ public class CakeGameManager : MonoBehaviour
             else
             {
                 SDK_Manager.instance.CloseBanner();
-                UnityEngine.SceneManagement.SceneManager.LoadScene(0);
+                SceneManager.LoadScene(0);
             }
 
         }
