@@ -43,7 +43,7 @@ public class CameraManager : MonoBehaviour
         if (GameStatusManager.Instance.gameState == GameStatusManager.GameState.GAMEOVER && isMagnify)
         {
             GetComponent<Camera>().orthographicSize += ScoreManager.Instance.stepNumber * 0.01f;
-            if (this.GetComponent<Camera>().orthographicSize >= Mathf.Sqrt(Mathf.Pow(ScoreManager.Instance.stepNumber * 0.5f, 2) + 3 * Mathf.Sqrt(2)) + 1 - 1)
+            if (GetComponent<Camera>().orthographicSize >= Mathf.Sqrt(Mathf.Pow(ScoreManager.Instance.stepNumber * 0.5f, 2) + 3 * Mathf.Sqrt(2)))
             {
                 isMagnify = false;
                 StartCoroutine(GameOver());
