@@ -29,8 +29,8 @@ public class CakeCameraManager : MonoBehaviour
         {
             if(Mathf.Abs(targetPosition - transform.position.y) > 0.01f)
             {
-                float distance = Mathf.Lerp(startPosition,targetPosition,smooth*(Time.time - startTime));
-                transform.localPosition = new Vector3(0,distance,-10);
+                float positionY = Mathf.Lerp(startPosition,targetPosition,smooth*(Time.time - startTime));
+                transform.localPosition = new Vector3(0,positionY,-10);
             }
             else
             {

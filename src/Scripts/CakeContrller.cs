@@ -32,8 +32,8 @@ public class CakeContrller : MonoBehaviour
         {
             if (Mathf.Abs(transform.localPosition.y - targetY) > 0.1f)
             {
-                float distance= Mathf.Lerp(startPosition,targetY,smooth*(Time.time-startTime));
-                transform.localPosition = new Vector3(targetX,distance,0);
+                float positionY = Mathf.Lerp(startPosition,targetY,smooth*(Time.time-startTime));
+                transform.localPosition = new Vector3(targetX,positionY,0);
             }
             else
             {

@@ -34,16 +34,16 @@ public class HookContrller : MonoBehaviour
         }
         if (CakeGameManager.instance.gamestate == CakeGameManager.GameState.Game&&canMove)
         {
-            float distance = Mathf.Lerp(startPoint, 1.5f*direction, smoothX * (Time.time - startTime));
-            transform.localPosition = new Vector3(distance, transform.localPosition.y, transform.localPosition.z);
-            if(direction>0 && 1.5f - distance < 0.01f)
+            float positionX = Mathf.Lerp(startPoint, 1.5f*direction, smoothX * (Time.time - startTime));
+            transform.localPosition = new Vector3(positionX, transform.localPosition.y, transform.localPosition.z);
+            if(direction>0 && 1.5f - positionX < 0.01f)
             {
                 direction = -1;
                 transform.localPosition = new Vector3(1.5f, transform.localPosition.y, transform.localPosition.z);
                 startPoint = transform.localPosition.x;
                 startTime = Time.time;
             }
-            if(direction < 0 && distance + 1.5f < 0.01f)
+            if(direction < 0 && positionX + 1.5f < 0.01f)
             {
                 direction = 1;
                 transform.localPosition = new Vector3(-1.5f, transform.localPosition.y, transform.localPosition.z);
